@@ -131,10 +131,9 @@ public static class Host
 		if (player)
 			lines.Add(string.Format("player: {0} state {1}{2}", player.transform.position,
 				player.GetComponent<Animator>().GetInteger("State"), player.GetComponent<CPlayer>().isDie() ? " dead" : ""));
-		GameObject hp = GameObject.Find("HPUI");
-		if (hp)
-			lines.Add("lives: " + Etc.getChildGameObject(hp, "Label").GetComponent<UILabel>().text);
-		string[] overlays = { "RetryUI", "PauseUI", "Main", "StageSelect", "Setting", "Exit" };
+		if (Scenes.Lives)
+			lines.Add("lives: " + Scenes.Lives.text);
+		string[] overlays = SceneManager.GetActiveScene().name == "Main" ? new[] { "Main", "StageSelect", "Setting", "Exit" } : new[] { "RetryUI", "PauseUI" };
 		lines.Add("up: " + string.Join(" ", overlays.Where(n => GameObject.Find(n) && GameObject.Find(n).transform.localPosition.x > -5000f)));
 		MultiPlayMenuManager mgr = MultiPlayMenuManager.Instance;
 		if (mgr)

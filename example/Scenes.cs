@@ -13,6 +13,9 @@ public static class Scenes
 	public const int PLATFORM_MASK = 269223953;
 	public const float STAGE_SPACING = 320f;
 
+	/// <summary>The lives counter of the stage last built; it is hidden between deaths.</summary>
+	public static UILabel Lives;
+
 	static GameObject obj(string name, GameObject parent = null, float x = 0f, float y = 0f)
 	{
 		var go = new GameObject(name);
@@ -128,7 +131,7 @@ public static class Scenes
 
 		GameObject hp = obj("HPUI");
 		sprite("Icon", hp);
-		label("Label", hp, "x3");
+		Lives = label("Label", hp, "x3");
 		GameObject controller = obj("Controller");
 		controller.AddComponent<CController>();
 		foreach (string name in new[] { "ActionButton", "JumpButton" })
@@ -176,8 +179,8 @@ public static class Scenes
 
 		box(obj("floor", null, 3f, -0.5f), 10f, 1f, false);
 
-		GameObject start = obj("checkPoint_0", null, 0f, 0.5f);
-		box(start, 0.4f, 1f, true);
+		GameObject start = obj("checkPoint_0", null, 0f, 0.15f);
+		box(start, 0.4f, 0.3f, true);
 		CCheckPoint startPoint = start.AddComponent<CCheckPoint>();
 
 		GameObject platform = obj("platform", null, 1.8f, 0.6f);
@@ -208,8 +211,8 @@ public static class Scenes
 		crate.AddComponent<Rigidbody2D>();
 		crate.AddComponent<CObject>();
 
-		GameObject second = obj("checkPoint_1", null, 3.4f, 0.5f);
-		box(second, 0.4f, 1f, true);
+		GameObject second = obj("checkPoint_1", null, 3.4f, 0.15f);
+		box(second, 0.4f, 0.3f, true);
 		CCheckPoint secondPoint = second.AddComponent<CCheckPoint>();
 
 		GameObject killer = obj("killer", null, 4.2f, 0.05f);

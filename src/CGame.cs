@@ -241,7 +241,7 @@ public class CGame : MonoBehaviour {
 
 	void stopSound() {
 		for (int i=0; i<audios.Length; ++i) {
-			audios[i].mute = false;
+			audios[i].mute = true;
 			audios[i].volume = default_volume[i];
 		}
 		sounder.mute = true;
@@ -736,6 +736,7 @@ public class CGame : MonoBehaviour {
 		if (isAlreadyContinueClick) {
 			return;
 		}
+		isAlreadyContinueClick = true;
 		MultiPlayMenuManager.Instance.playSound = new System.Action(PlaySound);
 		MultiPlayMenuManager.Instance.stopSound = new System.Action(stopSound);
 		MultiPlayMenuManager.Instance.AdComplateAction = new System.Action(AD_Complate);

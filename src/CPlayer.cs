@@ -236,6 +236,10 @@ public class CPlayer : MonoBehaviour
 			playerMatrial.SetFloat("_Cut", fPlayerAlphaCut);
 		}
 
+		// The keyboard stands in for the touch pad only while no finger is down, so it does not
+		// cancel a touch move.
+		if (Input.touchCount == 0)
+			keyboardController();
 		processPlayer();
 		processPlayerTurn();
 		moveToTriggerButton();

@@ -231,6 +231,7 @@ public class CUI : MonoBehaviour
             playSound();
 
             fAudioVolume = MultiPlayMenuManager.Instance.mProgress.data.iVolume * 0.01f;
+            _SettingVolumeSlider.value = fAudioVolume;
 
             // When every stage is already cleared, stage progress is reset and saved on entering
             // the menu, so the picker starts over.
