@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
 	{
 		Console.SetOut(console);
 		File.Delete(prefs);
+		Screen.SetResolution(1280, 720, false);
 	}
 
 	/// <summary>Saves progress before the game starts.</summary>
