@@ -41,6 +41,19 @@ public abstract class GameTest : IDisposable
 		Host.Start(prefs);
 	}
 
+	protected void StartStage(string stage = "1-1", Action<CSaveGame.SaveData> save = null)
+	{
+		if (save != null)
+			Saved(save);
+		Start();
+		Run("scene " + stage, "frames 2");
+	}
+
+	protected static void Place(float x)
+	{
+		Find("Player").transform.position = new Vector3(x, 0.13f, -0.2f);
+	}
+
 	protected static void Run(params string[] commands)
 	{
 		foreach (string c in commands)

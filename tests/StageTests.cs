@@ -15,19 +15,6 @@ public class StageTests : GameTest
 	static string Lives { get { return Scenes.Lives.text; } }
 	static string LastSound { get { return Player.GetComponent<AudioSource>().lastPlayed.name; } }
 
-	void StartStage(string stage = "1-1", Action<CSaveGame.SaveData> save = null)
-	{
-		if (save != null)
-			Saved(save);
-		Start();
-		Run("scene " + stage, "frames 2");
-	}
-
-	static void Place(float x)
-	{
-		Player.transform.position = new Vector3(x, 0.13f, -0.2f);
-	}
-
 	/// <summary>Walks into the killer and waits for the respawn.</summary>
 	static void Die()
 	{

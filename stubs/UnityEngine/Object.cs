@@ -291,7 +291,7 @@ namespace UnityEngine
 			waiting = routine.Current;
 			var wait = waiting as WaitForSeconds;
 			resumeTime = wait != null ? Time.time + wait.seconds : 0f;
-			resumeFrame = Engine.frameCount + 1;
+			resumeFrame = waiting is WaitForEndOfFrame ? Engine.frameCount : Engine.frameCount + 1;
 		}
 	}
 
