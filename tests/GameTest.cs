@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
 		Console.SetOut(console);
 		File.Delete(prefs);
 		Screen.SetResolution(1280, 720, false);
+		Assert.DoesNotContain("Exception in", Output.ToString());
 	}
 
 	/// <summary>Saves progress before the game starts.</summary>

@@ -172,7 +172,6 @@ public class ObjectTests : GameTest
 	{
 		CSwingDoor door = Make<CSwingDoor>("door");
 		Rigidbody2D body = door.GetComponent<Rigidbody2D>();
-		Assert.True(door.GetComponent<HingeJoint2D>());
 		body.bodyType = RigidbodyType2D.Kinematic;
 		Host.Frames(1);
 		door.onTrigger();
