@@ -57,6 +57,17 @@ public static class Scenes
 		return c;
 	}
 
+	/// <summary>A trigger area that runs its TriggerOn once, when the player walks in.</summary>
+	static void playerArea(string name, float x, params EventDelegate[] on)
+	{
+		GameObject go = obj(name, null, x, 0.5f);
+		box(go, 0.2f, 1f, true);
+		CTriggerArea area = go.AddComponent<CTriggerArea>();
+		area.onlyOnce = true;
+		area.TriggerObjectTags = new[] { "Player" };
+		area.TriggerOn.AddRange(on);
+	}
+
 	/// <summary>The title menu: the manager kept across loads, and the Main, StageSelect, Setting and
 	/// Exit panels under the object that holds CUI.</summary>
 	public static void BuildMain()
@@ -224,20 +235,8 @@ public static class Scenes
 		box(key, 0.15f, 0.15f, true);
 		key.AddComponent<CKey>();
 
-		GameObject finish = obj("finish", null, 5.8f, 0.5f);
-		box(finish, 0.2f, 1f, true);
-		CTriggerArea finishArea = finish.AddComponent<CTriggerArea>();
-		finishArea.onlyOnce = true;
-		finishArea.TriggerObjectTags = new[] { "Player" };
-		finishArea.TriggerOn.Add(new EventDelegate(cplayer, "onFinishPoint"));
-
-		GameObject door = obj("door", null, 6.4f, 0.5f);
-		box(door, 0.2f, 1f, true);
-		CTriggerArea doorArea = door.AddComponent<CTriggerArea>();
-		doorArea.onlyOnce = true;
-		doorArea.TriggerObjectTags = new[] { "Player" };
-		doorArea.TriggerOn.Add(new EventDelegate(cplayer, "onInDoorPlayerAnimation"));
-		doorArea.TriggerOn.Add(new EventDelegate(cgame, "gameClear"));
+		playerArea("finish", 5.8f, new EventDelegate(cplayer, "onFinishPoint"));
+		playerArea("door", 6.4f, new EventDelegate(cplayer, "onInDoorPlayerAnimation"), new EventDelegate(cgame, "gameClear"));
 
 		startPoint.InitObjects = new[] { lever, platform, crate, key };
 		secondPoint.InitObjects = new[] { crate, key };

@@ -203,7 +203,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None, Space, Escape, Return, E, LeftArrow, RightArrow, UpArrow, DownArrow
+		None, Space, Escape, E, LeftArrow, RightArrow
 	}
 
 	public enum TouchPhase

@@ -53,8 +53,6 @@ namespace UnityEngine
 			set { localRot = up != null ? Quaternion.Inverse(up.rotation) * value : value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
-
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			return position + rotation * Vector3.Scale(lossyScale, point);
