@@ -57,6 +57,13 @@ public static class Scenes
 		return c;
 	}
 
+	static CCheckPoint checkPoint(string name, float x)
+	{
+		GameObject go = obj(name, null, x, 0.15f);
+		box(go, 0.4f, 0.3f, true);
+		return go.AddComponent<CCheckPoint>();
+	}
+
 	/// <summary>A trigger area that runs its TriggerOn once, when the player walks in.</summary>
 	static void playerArea(string name, float x, params EventDelegate[] on)
 	{
@@ -190,9 +197,7 @@ public static class Scenes
 
 		box(obj("floor", null, 3f, -0.5f), 10f, 1f, false);
 
-		GameObject start = obj("checkPoint_0", null, 0f, 0.15f);
-		box(start, 0.4f, 0.3f, true);
-		CCheckPoint startPoint = start.AddComponent<CCheckPoint>();
+		CCheckPoint startPoint = checkPoint("checkPoint_0", 0f);
 
 		GameObject platform = obj("platform", null, 1.8f, 0.6f);
 		platform.tag = "TRANSPORT";
@@ -222,9 +227,7 @@ public static class Scenes
 		crate.AddComponent<Rigidbody2D>();
 		crate.AddComponent<CObject>();
 
-		GameObject second = obj("checkPoint_1", null, 3.4f, 0.15f);
-		box(second, 0.4f, 0.3f, true);
-		CCheckPoint secondPoint = second.AddComponent<CCheckPoint>();
+		CCheckPoint secondPoint = checkPoint("checkPoint_1", 3.4f);
 
 		GameObject killer = obj("killer", null, 4.2f, 0.05f);
 		killer.tag = "KILLER";
