@@ -231,7 +231,6 @@ public class CGame : MonoBehaviour {
 		if (MultiPlayMenuManager.Instance.mProgress.data.bEnableSound) {
 			for (int i=0; i<audios.Length; ++i) {
 				audios[i].mute = default_mute[i];
-				audios[i].volume = default_volume[i];
 			}
 			sounder.mute = false;
 		} else {
@@ -242,7 +241,6 @@ public class CGame : MonoBehaviour {
 	void stopSound() {
 		for (int i=0; i<audios.Length; ++i) {
 			audios[i].mute = true;
-			audios[i].volume = default_volume[i];
 		}
 		sounder.mute = true;
 	}

@@ -379,7 +379,7 @@ public class StageTests : GameTest
 	[Fact]
 	public void G9_PauseStopsTimeAndSoundAndPlayResumes()
 	{
-		StartStage();
+		StartStage(save: d => d.iVolume = 60);
 		Run("frames 150", "click PauseButton", "hold RightArrow", "frames 20");
 		Assert.True(Find("PauseUI"));
 		Assert.Equal(0f, Time.timeScale);
@@ -391,6 +391,8 @@ public class StageTests : GameTest
 		Assert.False(Find("PauseUI"));
 		Assert.Equal(0.8f, Time.timeScale);
 		Assert.False(Player.GetComponent<AudioSource>().mute);
+		Assert.Equal(0.6f, Player.GetComponent<AudioSource>().volume, 4);
+		Assert.Equal(0.3f, Find("CGame").GetComponent<AudioSource>().volume, 4);
 		Assert.True(X > 0.2f);
 
 		Run("release RightArrow", "hold LeftArrow", "key Escape", "frames 2");
