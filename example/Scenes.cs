@@ -82,7 +82,9 @@ public static class Scenes
 		obj("MultiPlayMenuManager").AddComponent<MultiPlayMenuManager>();
 		GameObject root = obj("UI Root");
 		CUI cui = root.AddComponent<CUI>();
-		root.AddComponent<AudioSource>().clip = new AudioClip("title music");
+		AudioSource music = root.AddComponent<AudioSource>();
+		music.clip = new AudioClip("title music");
+		music.Play();	// the scene's source plays on awake
 
 		GameObject main = obj("Main", root);
 		obj("character", main).AddComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);

@@ -465,9 +465,9 @@ public class CUI : MonoBehaviour
 
                 changeSceneAlpha(DEF_SCENE_SETTING, Time.deltaTime);
 
-                // The slider's 0..1 value maps to a 0..100 volume; for example, 0.537 becomes 53.
-                // It is capped at 100 so percent_str can be indexed safely.
-                int val = (int)(fAudioVolume * 100);
+                // The slider's 0..1 value maps to a 0..100 volume, rounded to the nearest; for
+                // example, 0.537 becomes 54. It is capped at 100 so percent_str can be indexed safely.
+                int val = (int)(fAudioVolume * 100 + 0.5f);
 
                 if (val > 100)
                     val = 100;

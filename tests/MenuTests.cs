@@ -128,9 +128,13 @@ public class MenuTests : GameTest
 	[Fact]
 	public void M4_SettingsSetShowAndSaveTheVolumeAndSignIn()
 	{
+		Saved(d => d.iVolume = 40);
 		Start();
-		Run("click SettingButton", "frames 80", "slide VolumeContorl 0.5", "frames 1");
+		Run("click SettingButton", "frames 80");
+		Assert.Equal("40%", Find("VolumeVal").GetComponent<UILabel>().text);
+		Run("slide VolumeContorl 0.5", "frames 1");
 		AudioSource music = Find("UI Root").GetComponent<AudioSource>();
+		Assert.True(music.isPlaying);
 		Assert.Equal("50%", Find("VolumeVal").GetComponent<UILabel>().text);
 		Assert.Equal(0.2f, music.volume, 4);
 		Assert.False(music.mute);
