@@ -250,6 +250,7 @@ public class ObjectTests : GameTest
 		Run("frames 30");
 		Assert.Equal(Find("Player"), follow.target);
 		follow.enabled = false;
+		Run("frames 1");
 		Assert.Equal(0.1125f, cam.cullingMatrix[0, 0], 4);
 	}
 

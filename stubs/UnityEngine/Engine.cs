@@ -51,7 +51,7 @@ namespace UnityEngine
 			sendAll("Update");
 			resumeCoroutines(false);
 			sendAll("LateUpdate");
-			foreach (MonoBehaviour b in running().Where(b => b.GetComponent<Camera>() != null).ToArray())
+			foreach (MonoBehaviour b in running().Where(b => b.enabled && b.GetComponent<Camera>() != null).ToArray())
 				send(b, "OnPreCull");
 			resumeCoroutines(true);
 			destroyPending();
