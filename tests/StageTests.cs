@@ -22,6 +22,18 @@ public class StageTests : GameTest
 		Run("frames 40");
 	}
 
+	/// <summary>In the air after a jump: lands, then grabs the box and lets it go with the given input.</summary>
+	static void LandsThenGrabsTheBox(string grab, string letGo)
+	{
+		Assert.True(Player.transform.position.y > 0.2f);
+		Run("frames 60");
+		Place(2.9f);
+		Run("frames 2", grab, "frames 20");
+		Assert.Equal(Player.transform, Find("box").transform.parent);
+		Run(letGo, "frames 2");
+		Assert.Null(Find("box").transform.parent);
+	}
+
 	[Fact]
 	public void G1_StartPlacesTheHudByScreenWidthFadesInAndPlaysTheMusic()
 	{
@@ -58,13 +70,7 @@ public class StageTests : GameTest
 
 		Run("lift 3", "frames 20", "press JumpButton", "frames 5");
 		Assert.Equal(2, State);
-		Assert.True(Player.transform.position.y > 0.2f);
-		Run("frames 60");
-		Place(2.9f);
-		Run("frames 2", "press ActionButton", "frames 20");
-		Assert.Equal(Player.transform, Find("box").transform.parent);
-		Run("unpress ActionButton", "frames 2");
-		Assert.Null(Find("box").transform.parent);
+		LandsThenGrabsTheBox("press ActionButton", "unpress ActionButton");
 	}
 
 	[Fact]
@@ -93,13 +99,7 @@ public class StageTests : GameTest
 		Run("release RightArrow", "hold LeftArrow", "frames 30");
 		Assert.True(X < x);
 		Run("release LeftArrow", "frames 20", "key Space", "frames 5");
-		Assert.True(Player.transform.position.y > 0.2f);
-		Run("frames 60");
-		Place(2.9f);
-		Run("frames 2", "hold E", "frames 20");
-		Assert.Equal(Player.transform, Find("box").transform.parent);
-		Run("release E", "frames 2");
-		Assert.Null(Find("box").transform.parent);
+		LandsThenGrabsTheBox("hold E", "release E");
 	}
 
 	[Fact]
