@@ -48,6 +48,19 @@ public class ObjectTests : GameTest
 	}
 
 	[Fact]
+	public void InitSendsAMoverBackTowardItsDestination()
+	{
+		CMoveObject m = Make<CMoveObject>("mover");
+		m.bMove = true;
+		m.destination = new Vector3(1f, 0f);
+		m.returnPosition = new Vector3(-1f, 0f);
+		Host.Frames(60);
+		m.init();
+		Host.Frames(10);
+		Assert.Equal(0.2f, m.transform.localPosition.x, 3);
+	}
+
+	[Fact]
 	public void RotationStopsPastItsLimitOnEitherSide()
 	{
 		CMoveObject right = Make<CMoveObject>("right");
@@ -212,10 +225,15 @@ public class ObjectTests : GameTest
 		Host.Frames(3);
 		Assert.Equal(6f, checker.fChildWeight);
 		Assert.False(checker.isLift());
+		Engine.RunFrame(0.04f);
+		Assert.Equal(6f, checker.fChildWeight);
 		heavy.transform.position = new Vector3(5f, 0f, 0f);
 		Host.Frames(2);
 		Assert.Equal(2f, checker.fChildWeight);
 		Assert.True(checker.isLift());
+		GameObject.Find("light box").transform.position = new Vector3(5f, 0f, 0f);
+		Host.Frames(2);
+		Assert.Equal(0f, checker.fChildWeight);
 	}
 
 	[Fact]
