@@ -75,6 +75,7 @@ public class CMoveObject : MonoBehaviour
 
         transform.localPosition = initPosition;
         transform.localEulerAngles = initAngle;
+        target = destination;
 
 		fMoveSpeed = defaultMoveSpeed;
     }
