@@ -51,6 +51,8 @@ public class CGearStick : CTriggerObject {
 	public void onSwitch() {
 		// Only switching on pans the camera. offSwitch does not.
 		ShowConnectionObject ();
+		if (coroutine != null)
+			StopCoroutine (coroutine);
 
 		_animation.Play ("GearStick on");
 		if (_sound)
@@ -67,6 +69,8 @@ public class CGearStick : CTriggerObject {
 	}
 
 	public void offSwitch() {
+		if (coroutine != null)
+			StopCoroutine (coroutine);
 		_animation.Play ("GearStick off");
 		if (_sound)
 			_sound.PlayOneShot (offSoundClip);

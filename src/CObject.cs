@@ -103,7 +103,7 @@ public class CObject : MonoBehaviour {
     //change the Rigid-body type to kinematic
     public void ChangeBodyTypeToKinematic()
     {
-        // Unlike ChangeBodyTypeToDynamic, there is no check here for a missing body.
+        if(!body) { return; }
         body.bodyType = RigidbodyType2D.Kinematic;
     }
     //change the Rigid-body type to dynamic

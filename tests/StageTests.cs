@@ -191,6 +191,14 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void ALeverSwitchedOffBeforeItsDelayLeavesThePlatformStill()
+	{
+		StartStage();
+		Run("event lever onSwitch", "frames 20", "event lever offSwitch", "frames 60");
+		Assert.Equal(0.6f, Find("platform").transform.position.y, 4);
+	}
+
+	[Fact]
 	public void ALeverStunsThePlayerForTwoAndAHalfSecondsPlusItsDelay()
 	{
 		StartStage();
