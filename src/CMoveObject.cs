@@ -28,7 +28,7 @@ public class CMoveObject : MonoBehaviour
     Vector3 target;
     Vector3 initAngle;
 
-    bool isElevator = false;			//feature_0504 오브젝트의 태그가 ELEVATOR인지 판단합니다
+    bool isElevator = false;			//오브젝트의 태그가 ELEVATOR인지 판단합니다
 
     private void Awake()
     {
@@ -57,9 +57,9 @@ public class CMoveObject : MonoBehaviour
 
 		// Stored before the elevator zeroing below, so init() restores the inspector speed and not
 		// zero.
-		defaultMoveSpeed = fMoveSpeed;				//feature_0504 엘레베이터가 디폴트 스피드를 가지게끔 합니다...
+		defaultMoveSpeed = fMoveSpeed;				//엘레베이터가 디폴트 스피드를 가지게끔 합니다...
 
-		//feature_0504 오브젝트가 엘레베이터일 시, 엘레베이터를 가속처럼 보이게하는 로직
+		//오브젝트가 엘레베이터일 시, 엘레베이터를 가속처럼 보이게하는 로직
 		if ( tag == "ELEVATOR" ) { 
 			isElevator = true;
 			// Elevators start at rest and build speed in processMove, from 0 up to a cap of 1.
@@ -96,11 +96,11 @@ public class CMoveObject : MonoBehaviour
             return;
         }
 
-		//feature_0504 원본 이동속도
+		//원본 이동속도
 		float moveSpeed = fMoveSpeed * Time.deltaTime;
 
 
-		//feature_0504 이동속도 가속처리(이동속도 수정은 멤버변수 fMoveSpeed를 수정하는 방식으로 이뤄짐)
+		//이동속도 가속처리(이동속도 수정은 멤버변수 fMoveSpeed를 수정하는 방식으로 이뤄짐)
 		if ( isElevator )
 		{
 			// Slows down once within 0.5 units vertically of the target, at 1.2 per second down to
@@ -178,7 +178,6 @@ public class CMoveObject : MonoBehaviour
 		//우회전
         if ( bRight )
         {	
-			//feature_0504 Change While To Rotate 4EveryBody
 			if (fRotationLimit > 0.0f) {
 				// With a limit, turning stops once z leaves the window around 0. A limit of 30
 				// lets clockwise rotation reach about 330 degrees.
@@ -196,7 +195,6 @@ public class CMoveObject : MonoBehaviour
 		//좌회전
         else
         {
-			//feature_0504 Change While To Rotate 4EveryBody
 			if (fRotationLimit > 0.0f) {
 				if (transform.localEulerAngles.z > 0.0f) {
 				Debug.Log("asdasd");
