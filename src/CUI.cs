@@ -25,17 +25,17 @@ public class CUI : MonoBehaviour
         private GameObject		_Setting;
         private GameObject      _Exit;
 
-        private UISprite[]		_MainUISprits;
+        private UISprite[]		_MainUISprites;
         private UILabel[]		_MainUILabels;
 
-        private UISprite[]		_StageSelectUISprits;
+        private UISprite[]		_StageSelectUISprites;
         private UILabel[]		_StageSelectUILabels;
         private UICenterOnChild	uiCenterOnChild;
         private GameObject		StageMenu;
         private UISprite[]		Stages;
         private UILabel[]		StageLabels;
         private UISprite[]		StageLocks;
-        private UISprite[]		_SettingUISprits;
+        private UISprite[]		_SettingUISprites;
         private UILabel[]		_SettingUILabels;
 
         private UISprite[]		_StagePageMark;
@@ -83,13 +83,13 @@ public class CUI : MonoBehaviour
             _Setting = GameObject.Find("Setting");
             _Exit = GameObject.Find("Exit");
 
-            _MainUISprits = _Main.transform.GetComponentsInChildren<UISprite>(true);
+            _MainUISprites = _Main.transform.GetComponentsInChildren<UISprite>(true);
             _MainUILabels = _Main.transform.GetComponentsInChildren<UILabel>(true);
 
-            _StageSelectUISprits = _StageSelect.transform.GetComponentsInChildren<UISprite>(true);
+            _StageSelectUISprites = _StageSelect.transform.GetComponentsInChildren<UISprite>(true);
             _StageSelectUILabels = _StageSelect.transform.GetComponentsInChildren<UILabel>(true);
 
-            _SettingUISprits = _Setting.transform.GetComponentsInChildren<UISprite>(true);
+            _SettingUISprites = _Setting.transform.GetComponentsInChildren<UISprite>(true);
             _SettingUILabels = _Setting.transform.GetComponentsInChildren<UILabel>(true);
 
             _ExitUISprites = _Exit.transform.GetComponentsInChildren<UISprite>(true);
@@ -115,12 +115,12 @@ public class CUI : MonoBehaviour
             StageMenu = Etc.getChildGameObject(_StageSelect, "StageMenu");
             sounder = GetComponent<AudioSource>();
 
-            UIButton[] utList = FindObjectsOfType(typeof(UIButton)) as UIButton[];
-            foreach (UIButton ut in utList)
+            UIButton[] buttons = FindObjectsOfType(typeof(UIButton)) as UIButton[];
+            foreach (UIButton button in buttons)
             {
                 // Clearing NGUI's tween target stops buttons from tinting their widgets on hover
                 // or press. Only the fade code here writes the widgets' alpha.
-                ut.tweenTarget = null;
+                button.tweenTarget = null;
             }
 
             // There are 24 slots: four chapters of six. "Stage_C-S" maps to index (C-1)*6 + (S-1);
@@ -170,13 +170,13 @@ public class CUI : MonoBehaviour
 
             // Every panel except Main starts fully transparent, so only the main screen fades in
             // on the first frames.
-            for (int i = 0; i < _StageSelectUISprits.Length; i++)
-                _StageSelectUISprits[i].alpha = 0;
+            for (int i = 0; i < _StageSelectUISprites.Length; i++)
+                _StageSelectUISprites[i].alpha = 0;
             for (int i = 0; i < _StageSelectUILabels.Length; i++)
                 _StageSelectUILabels[i].alpha = 0;
 
-            for (int i = 0; i < _SettingUISprits.Length; i++)
-                _SettingUISprits[i].alpha = 0;
+            for (int i = 0; i < _SettingUISprites.Length; i++)
+                _SettingUISprites[i].alpha = 0;
             for (int i = 0; i < _SettingUILabels.Length; i++)
                 _SettingUILabels[i].alpha = 0;
             
@@ -193,31 +193,30 @@ public class CUI : MonoBehaviour
 
             Etc.CalculateSize();
 
-            GameObject tmp = Etc.getChildGameObject(_Main, "Main_backbutton");
-            GameObject temp7 = Etc.getChildGameObject(_StageSelect, "Stage_backbutton");
-            GameObject tmddmp2 = Etc.getChildGameObject(_Setting, "Setting_backbutton");
-            GameObject tmsdp4 = Etc.getChildGameObject(_Main, "SettingButton");
+            GameObject mainBackButton = Etc.getChildGameObject(_Main, "Main_backbutton");
+            GameObject stageBackButton = Etc.getChildGameObject(_StageSelect, "Stage_backbutton");
+            GameObject settingBackButton = Etc.getChildGameObject(_Setting, "Setting_backbutton");
+            GameObject settingButton = Etc.getChildGameObject(_Main, "SettingButton");
 
             // The back and settings buttons are pinned 40 units in from the side edges and 50 down
             // from the top, measured from the screen centre. This uses the size Etc.CalculateSize
             // just computed, so that call must come first.
             float width = Etc.fScreenWidth * 0.5f;
             float height = Etc.fScreenHeight * 0.5f;
-            tmp.transform.localPosition = new Vector3(-width + 40, height - 50);
-            tmsdp4.transform.localPosition = new Vector3(width - 40, height - 50);
+            mainBackButton.transform.localPosition = new Vector3(-width + 40, height - 50);
+            settingButton.transform.localPosition = new Vector3(width - 40, height - 50);
 
-            temp7.transform.localPosition = new Vector3(-width + 40, height - 50);
-            tmddmp2.transform.localPosition = new Vector3(-width + 40, height - 50);
+            stageBackButton.transform.localPosition = new Vector3(-width + 40, height - 50);
+            settingBackButton.transform.localPosition = new Vector3(-width + 40, height - 50);
 
             // The colliders are enlarged to 100x100 so the small corner buttons are easier to hit.
-            tmp.GetComponent<BoxCollider>().size = new Vector3(100, 100);
-            tmsdp4.GetComponent<BoxCollider>().size = new Vector3(100, 100);
-            temp7.GetComponent<BoxCollider>().size = new Vector3(100, 100);
-            tmddmp2.GetComponent<BoxCollider>().size = new Vector3(100, 100);
+            mainBackButton.GetComponent<BoxCollider>().size = new Vector3(100, 100);
+            settingButton.GetComponent<BoxCollider>().size = new Vector3(100, 100);
+            stageBackButton.GetComponent<BoxCollider>().size = new Vector3(100, 100);
+            settingBackButton.GetComponent<BoxCollider>().size = new Vector3(100, 100);
 
             GoogleButton = Etc.getChildGameObject(_Setting, "GoogleButton");
             AchievementButton = Etc.getChildGameObject(_Setting, "AchievementButton");
-            GameObject QuavovoButton = Etc.getChildGameObject(_Setting, "QuavovoButton");
 
             SignLabel = Etc.getChildGameObject(GoogleButton, "Label").GetComponent<UILabel>();
         }
@@ -351,11 +350,11 @@ public class CUI : MonoBehaviour
                 if (iScene != DEF_SCENE_LOAD_GAME)
                     return;
 
-                // This fades the stage-select lists (scene number 1), because a stage is always
+                // This fades the stage-select lists, because a stage is always
                 // launched from that panel. LoadScene is only called after the fade reaches zero.
                 // isStartLoadGame makes sure it is called once, even though this runs every frame
                 // until the new scene takes over.
-                if (changeSceneAlpha(1, -Time.deltaTime))
+                if (changeSceneAlpha(DEF_SCENE_STAGE_SELECT, -Time.deltaTime))
                 {
                     if (!isStartLoadGame)
                     {
@@ -513,11 +512,11 @@ public class CUI : MonoBehaviour
 
                 uiCenterOnChild.CenterOn(stage);
 
-                UIScrollView smp = StageMenu.GetComponent<UIScrollView>();
-                UIPanel pne = StageMenu.GetComponent<UIPanel>();
+                UIScrollView scrollView = StageMenu.GetComponent<UIScrollView>();
+                UIPanel panel = StageMenu.GetComponent<UIPanel>();
 
-                smp.transform.localPosition = new Vector3(-stage.localPosition.x, smp.transform.localPosition.y, smp.transform.localPosition.z);
-                pne.clipOffset = stage.localPosition;
+                scrollView.transform.localPosition = new Vector3(-stage.localPosition.x, scrollView.transform.localPosition.y, scrollView.transform.localPosition.z);
+                panel.clipOffset = stage.localPosition;
             }
 
             #region BUTTON
@@ -616,12 +615,12 @@ public class CUI : MonoBehaviour
                 bool IsEnd = false;
                 bool IsSkip = false;
 
-                float sumPosibility = 0.0f;
+                float sumAlpha = 0.0f;
 
                 switch (_SceneNumber)
                 {
                     case DEF_SCENE_MAIN:
-                        uiSpriteList = _MainUISprits;
+                        uiSpriteList = _MainUISprites;
                         uiLabelList = _MainUILabels;
 
                         character.color = new Color(1, 1, 1, Mathf.Clamp(character.color.a + val, 0.0f, 1.0f));
@@ -631,11 +630,11 @@ public class CUI : MonoBehaviour
 
                         break;
                     case DEF_SCENE_STAGE_SELECT:
-                        uiSpriteList = _StageSelectUISprits;
+                        uiSpriteList = _StageSelectUISprites;
                         uiLabelList = _StageSelectUILabels;
                         break;
                     case DEF_SCENE_SETTING:
-                        uiSpriteList = _SettingUISprits;
+                        uiSpriteList = _SettingUISprites;
                         uiLabelList = _SettingUILabels;
                         break;
                     case DEF_SCENE_EXIT:
@@ -646,11 +645,11 @@ public class CUI : MonoBehaviour
                         // Loading a game fades out the stage-select panel. Unlike the stage-select
                         // case, stage buttons are not skipped here, so they fade along with
                         // everything else.
-                        uiSpriteList = _StageSelectUISprits;
+                        uiSpriteList = _StageSelectUISprites;
                         uiLabelList = _StageSelectUILabels;
                         break;
                     default:
-                        uiSpriteList = _StageSelectUISprits;
+                        uiSpriteList = _StageSelectUISprites;
                         uiLabelList = _StageSelectUILabels;
                         break;
                 }
@@ -679,7 +678,7 @@ public class CUI : MonoBehaviour
                         continue;
 
                     uiSpriteList[i].alpha = Mathf.Clamp(uiSpriteList[i].alpha + val, 0, 1);
-                    sumPosibility += uiSpriteList[i].alpha;
+                    sumAlpha += uiSpriteList[i].alpha;
                 }
 
                 for (int i = 0; i < uiLabelList.Length; i++)
@@ -704,18 +703,18 @@ public class CUI : MonoBehaviour
                         continue;
 
                     uiLabelList[i].alpha = Mathf.Clamp(uiLabelList[i].alpha + val, 0, 1);
-                    sumPosibility += uiLabelList[i].alpha;
+                    sumAlpha += uiLabelList[i].alpha;
                 }
 
                 if (_SceneNumber == DEF_SCENE_STAGE_SELECT)
                 {
-                    UISprite temp;
+                    UISprite stage;
                     int cnt = MultiPlayMenuManager.Instance.mProgress.data.iClearStageCount;
 
                
                     for (int i = 0; i < Stages.Length; i++)
                     {
-                        temp = Stages[i].GetComponent<UISprite>();
+                        stage = Stages[i];
 
                         // Stage index i (0..23) is open once iClearStageCount is at least i. With
                         // cnt = 3, indices 0..3 (1-1 to 1-4) are shown unlocked. This matches the
@@ -725,20 +724,20 @@ public class CUI : MonoBehaviour
                         if (i <= cnt)
                         {
                             StageLocks[i].gameObject.SetActive(false);
-                            StageLabels[i].alpha = temp.alpha = Mathf.Clamp(temp.alpha + val, 0, 1);
-                            temp.color = new Color(1, 1, 1, temp.alpha);
+                            StageLabels[i].alpha = stage.alpha = Mathf.Clamp(stage.alpha + val, 0, 1);
+                            stage.color = new Color(1, 1, 1, stage.alpha);
                         }
                         else
                         {
                             StageLocks[i].gameObject.SetActive(true);
-                            StageLabels[i].alpha = temp.alpha = Mathf.Clamp(temp.alpha + val, 0, 1);
-                            temp.color = new Color(1, 1, 1, temp.alpha);
+                            StageLabels[i].alpha = stage.alpha = Mathf.Clamp(stage.alpha + val, 0, 1);
+                            stage.color = new Color(1, 1, 1, stage.alpha);
                         }
 
                         // Stage buttons and labels count toward the total, so a fade-out only
                         // reports done once the stages are hidden too.
-                        sumPosibility += temp.alpha;
-                        sumPosibility += StageLabels[i].alpha;
+                        sumAlpha += stage.alpha;
+                        sumAlpha += StageLabels[i].alpha;
                     }
                 }
 
@@ -747,7 +746,7 @@ public class CUI : MonoBehaviour
                 if (uiSpriteList.Length < 1)
                     IsEnd = true;
 
-                if (sumPosibility < 0.01f)
+                if (sumAlpha < 0.01f)
                     IsEnd = true;
 
                 return IsEnd;
