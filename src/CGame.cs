@@ -6,7 +6,7 @@ using DynamicLight2D;
 public class CGame : MonoBehaviour {
 	public const int		MAX_LIFE = 3;
 
-	private Camera			c;
+	private Camera			cam;
 
 	private CPlayer			player;
 
@@ -22,7 +22,7 @@ public class CGame : MonoBehaviour {
 
 	private	GameObject		HPUI;
 	private UILabel			HpCount;
-	private UISprite		HpICon;
+	private UISprite		HpIcon;
 	private bool			isShowHp;
 	private float			fShowHpTime;
 
@@ -31,7 +31,7 @@ public class CGame : MonoBehaviour {
 	private UISprite		restartSprite;
 	private UILabel			restartLabel;
 	private UISprite		continueSprite;
-	private UILabel			continuetLabel;
+	private UILabel			continueLabel;
 	private bool			isShowRetry;
 	private float			fShowRetryTime;
 
@@ -59,7 +59,7 @@ public class CGame : MonoBehaviour {
 	[HideInInspector]
 	public CCheckPoint[]	checkPoints;
 
-	private bool			GameCelar;
+	private bool			isGameClear;
 
 	private bool			isAlreadyContinueClick;
 
@@ -97,12 +97,12 @@ public class CGame : MonoBehaviour {
 		Transform[] HpUIObjects = HPUI.transform.GetComponentsInChildren<Transform>(true);
 		for (int i=0; i<HpUIObjects.Length; ++i) {
 			if (HpUIObjects[i].gameObject.name == "Icon") {
-				HpICon		= HpUIObjects[i].GetComponent<UISprite>();
+				HpIcon		= HpUIObjects[i].GetComponent<UISprite>();
 			} else if (HpUIObjects[i].gameObject.name == "Label") {
 				HpCount		= HpUIObjects[i].GetComponent<UILabel>();
 			}
 		}
-		HpICon.alpha	= 0;
+		HpIcon.alpha	= 0;
 		HpCount.alpha	= 0;
 		float fScreenHalfWidth  = Etc.fScreenWidth * 0.5f;
 		float fScreenHalfHeight = Etc.fScreenHeight * 0.5f;
@@ -124,7 +124,7 @@ public class CGame : MonoBehaviour {
 			} else if (RetryObjects[i].gameObject.name == "continue") {
 				continueSprite	= RetryObjects[i].GetComponent<UISprite>();
 			} else if (RetryObjects[i].gameObject.name == "C_Label") {
-				continuetLabel= RetryObjects[i].GetComponent<UILabel>();
+				continueLabel= RetryObjects[i].GetComponent<UILabel>();
 			} else if (RetryObjects[i].gameObject.name == "filter2") {
 				RetryUIfilter	= RetryObjects[i].GetComponent<SpriteRenderer>();
 			}
@@ -137,7 +137,7 @@ public class CGame : MonoBehaviour {
 		restartSprite.GetComponent<UIButton>().tweenTarget	= null;
 		continueSprite.GetComponent<UIButton>().tweenTarget	= null;
 		restartSprite.alpha	= restartLabel.alpha	= 0.0f;
-		continueSprite.alpha = continuetLabel.alpha	= 0.0f;
+		continueSprite.alpha = continueLabel.alpha	= 0.0f;
 		Color	fcolor	= RetryUIfilter.color;
 		fcolor.a	= 0.0f;
 		RetryUIfilter.color = fcolor;
@@ -182,7 +182,7 @@ public class CGame : MonoBehaviour {
 		if (MultiPlayMenuManager.Instance) {
 			// iVolume is a percentage, so 0 to 100 maps to a factor of 0 to 1. default_volume
 			// keeps each source's level from before this factor was applied.
-			master_volume = (float)MultiPlayMenuManager.Instance.mProgress.data.iVolume*0.01f;
+			master_volume = MultiPlayMenuManager.Instance.mProgress.data.iVolume*0.01f;
 		}
 		for (int i=0; i<audios.Length; ++i) {
 			default_mute[i] = audios[i].mute;
@@ -193,11 +193,11 @@ public class CGame : MonoBehaviour {
 		checkPoints	= FindObjectsOfType(typeof(CCheckPoint)) as CCheckPoint[];
 		player.registerLightEvent(lights);
 		
-		c	= Etc.getChildGameObject(this.gameObject, "Camera").GetComponent<Camera>();
+		cam	= Etc.getChildGameObject(this.gameObject, "Camera").GetComponent<Camera>();
 		SceneChangeBackGround	= Etc.getChildGameObject(this.gameObject, "SceneChangeBackGround");
 		
 		SceneStart	= true;
-		GameCelar	= false;
+		isGameClear	= false;
 		isShowHp	= false;
 		iMoveTouchId	= -1;
 		isAlreadyContinueClick = false;
@@ -214,7 +214,7 @@ public class CGame : MonoBehaviour {
 
 		float master_volume = 1.0f;
 		if (MultiPlayMenuManager.Instance) {
-			master_volume = (float)MultiPlayMenuManager.Instance.mProgress.data.iVolume*0.01f;
+			master_volume = MultiPlayMenuManager.Instance.mProgress.data.iVolume*0.01f;
 		}
 		sounder.loop	= true;
 		sounder.volume	= 0.5f * master_volume;
@@ -256,7 +256,7 @@ public class CGame : MonoBehaviour {
 				HPUI.SetActive(true);
 			}
 			fShowHpTime	+= Time.deltaTime;
-			HpICon.alpha	= HpCount.alpha	= (fShowHpTime>1.0f)?(1.0f):(fShowHpTime);
+			HpIcon.alpha	= HpCount.alpha	= (fShowHpTime>1.0f)?(1.0f):(fShowHpTime);
 
 			if (fShowHpTime > 2.0f) {
 				isShowHp		= false;
@@ -279,14 +279,14 @@ public class CGame : MonoBehaviour {
 			if ( ! HPUI.activeSelf) {
 				return;
 			}
-			if (HpICon.alpha > 0.0f) {
-				HpICon.alpha -= Time.deltaTime;
-				if (HpICon.alpha < 0.0f) {
-					HpICon.alpha	= 0.0f;
+			if (HpIcon.alpha > 0.0f) {
+				HpIcon.alpha -= Time.deltaTime;
+				if (HpIcon.alpha < 0.0f) {
+					HpIcon.alpha	= 0.0f;
 				}
 			}
-			HpCount.alpha	= HpICon.alpha;
-			if (HpICon.alpha < 0.01f) {
+			HpCount.alpha	= HpIcon.alpha;
+			if (HpIcon.alpha < 0.01f) {
 				isShowHp	= false;
 				HPUI.SetActive(false);
 			}
@@ -308,7 +308,7 @@ public class CGame : MonoBehaviour {
 			Color	rcolor	= RetryUIfilter.color;
 			restartLabel.alpha	= rcolor.a = restartSprite.alpha;
 			continueSprite.alpha	= restartSprite.alpha;
-			continuetLabel.alpha	= restartSprite.alpha;
+			continueLabel.alpha	= restartSprite.alpha;
 			RetryUIfilter.color	= rcolor;
 			ActionButton.GetComponent<UISprite>().alpha	= 1.0f-restartSprite.alpha;
 			JumpButton.GetComponent<UISprite>().alpha	= 1.0f-restartSprite.alpha;
@@ -325,7 +325,7 @@ public class CGame : MonoBehaviour {
 			Color	rcolor	= RetryUIfilter.color;
 			restartLabel.alpha	= rcolor.a = restartSprite.alpha;
 			continueSprite.alpha	= restartSprite.alpha;
-			continuetLabel.alpha	= restartSprite.alpha;
+			continueLabel.alpha	= restartSprite.alpha;
 			RetryUIfilter.color	= rcolor;
 			ActionButton.GetComponent<UISprite>().alpha	= 1.0f-restartSprite.alpha;
 			JumpButton.GetComponent<UISprite>().alpha	= 1.0f-restartSprite.alpha;
@@ -397,7 +397,7 @@ public class CGame : MonoBehaviour {
 					color.a		= 1.0f;
 					sprite.color= color;
 
-					if (GameCelar) {
+					if (isGameClear) {
 						MultiPlayMenuManager.Instance.playSound = new System.Action(PlaySound);
 						MultiPlayMenuManager.Instance.stopSound = new System.Action(stopSound);
 						MultiPlayMenuManager.Instance.AdComplateAction = new System.Action(requestNextStage);
@@ -408,7 +408,7 @@ public class CGame : MonoBehaviour {
 						}
 						// Cleared right away so the covered screen does not request a second ad on
 						// the following frames.
-						GameCelar	= false;
+						isGameClear	= false;
 					}
 				}
 				return;
@@ -500,7 +500,7 @@ public class CGame : MonoBehaviour {
 		// 0 each time.
 		if (player.isRequestHpUI) {
 			fShowHpTime		= 0.0f;
-			HpICon.alpha	= 0.0f;
+			HpIcon.alpha	= 0.0f;
 			HpCount.alpha	= 0.0f;
 			isShowHp		= true;
 			player.isRequestHpUI	= false;
@@ -525,7 +525,7 @@ public class CGame : MonoBehaviour {
 				// touch that started before death.
 				iMoveTouchId	= -1;
 				player.init();
-				c.GetComponent<SmoothFollow>().init();
+				cam.GetComponent<SmoothFollow>().init();
 				int i		= 0;
 				int j		= 0;
 				// If no checkpoint carries this name, InitObjects keeps whatever list it held
@@ -561,10 +561,10 @@ public class CGame : MonoBehaviour {
 			return;
 		}
 
-		CMoveObject			o		= obj.GetComponent<CMoveObject>();
-		CObject				obj2	= obj.GetComponent<CObject>();
+		CMoveObject			mover	= obj.GetComponent<CMoveObject>();
+		CObject				cobject	= obj.GetComponent<CObject>();
 		CBattery			batt	= obj.GetComponent<CBattery>();
-		CSwingDoor			door	= obj.GetComponent<CSwingDoor>();
+		CSwingDoor			swing	= obj.GetComponent<CSwingDoor>();
 		CWater				water	= obj.GetComponent<CWater>();
 		CElevator			lift	= obj.GetComponent<CElevator>();
 		CBlinkObject		blink	= obj.GetComponent<CBlinkObject>();
@@ -574,21 +574,21 @@ public class CGame : MonoBehaviour {
 		CShip				ship	= obj.GetComponent<CShip>();
 		CLight				light	= obj.GetComponent<CLight>();
 		CKey				key		= obj.GetComponent<CKey>();
-		CTriggerButton		tb		= obj.GetComponent<CTriggerButton>();
-		CDoor				door2	= obj.GetComponent<CDoor>();
+		CTriggerButton		button	= obj.GetComponent<CTriggerButton>();
+		CDoor				door	= obj.GetComponent<CDoor>();
 		CButtonBox			box		= obj.GetComponent<CButtonBox>();
 
-		if (o) {
-			o.init();
+		if (mover) {
+			mover.init();
 		}
-		if (obj2) {
-			obj2.init();
+		if (cobject) {
+			cobject.init();
 		}
 		if (batt) {
 			batt.init();
 		}
-		if (door) {
-			door.init();
+		if (swing) {
+			swing.init();
 		}
 		if (water) {
 			water.init();
@@ -619,11 +619,11 @@ public class CGame : MonoBehaviour {
 			key.init();
 			player.hasKey	= false;
 		}
-		if (tb) {
-			tb.init();
+		if (button) {
+			button.init();
 		}
-		if (door2) {
-			door2.init();
+		if (door) {
+			door.init();
 		}
 		if (box) {
 			box.init();
@@ -641,7 +641,7 @@ public class CGame : MonoBehaviour {
 		int i;
 		float touchX;
 		for (i=0; i<Input.touchCount; ++i) {
-			Vector3	pos		= c.ScreenToViewportPoint(Input.GetTouch(i).position);
+			Vector3	pos		= cam.ScreenToViewportPoint(Input.GetTouch(i).position);
 			// Viewport x of 0 to 1 becomes -w/2 to w/2, so negative means left half.
 			touchX		= (pos.x - 0.5f)*Etc.fScreenWidth;
 			TouchPhase	phase	= Input.GetTouch(i).phase;
@@ -649,11 +649,11 @@ public class CGame : MonoBehaviour {
 			if (phase == TouchPhase.Began) {
 				if (touchX < 0.0f) {
 					iMoveTouchId		= iTouchId;
-					float iBoundary		= -Etc.fScreenWidth*0.5f;
+					float fBoundary		= -Etc.fScreenWidth*0.5f;
 					// Touches in the outer 30% of the screen move left, the rest move right. For
 					// example, at width 1280 the boundary is -448: a touch at -500 goes left and
 					// one at -300 goes right.
-					moveTouchRight		= (touchX < iBoundary*0.7f)?(false):(true);
+					moveTouchRight		= (touchX < fBoundary*0.7f)?(false):(true);
 					moveStartTouchX		= touchX;
 				}
 			} else if (phase == TouchPhase.Moved || phase == TouchPhase.Stationary) {
@@ -720,7 +720,7 @@ public class CGame : MonoBehaviour {
 		player.CheckPoint		= 0;
 		player.iDeathCount	= 0;
 		fShowHpTime		= 0.0f;
-		HpICon.alpha	= 0.0f;
+		HpIcon.alpha	= 0.0f;
 		HpCount.alpha	= 0.0f;
 		HPUI.SetActive(false);
 	}
@@ -745,7 +745,7 @@ public class CGame : MonoBehaviour {
 
 	public void gameClear()
 	{
-		GameCelar	= true;
+		isGameClear	= true;
 		SceneStart	= false;
 		SceneChangeBackGround.SetActive(true);
 	}
@@ -766,7 +766,7 @@ public class CGame : MonoBehaviour {
 		player.iDeathCount	= 0;
 		isShowRetry		= false;
 		fShowHpTime		= 0.0f;
-		HpICon.alpha	= 0.0f;
+		HpIcon.alpha	= 0.0f;
 		HpCount.alpha	= 0.0f;
 		HPUI.SetActive(false);
 	}
