@@ -27,8 +27,7 @@ public class CChildWeightChecker : MonoBehaviour
             StartCoroutine(TriggerCount());
         iCheckCount++;
 
-        Rigidbody2D RIGID = collision.GetComponent<Rigidbody2D>();
-        fWeight += RIGID.mass;
+        fWeight += collision.GetComponent<Rigidbody2D>().mass;
 
     }
     /// <summary>
@@ -54,6 +53,6 @@ public class CChildWeightChecker : MonoBehaviour
 
     public bool isLift()
     {
-        return fChildWeight < MaxChild ? true : false;
+        return fChildWeight < MaxChild;
     }
 }

@@ -101,7 +101,7 @@ public class CElevator : CTriggerObject {
 			float music_Volume = 1f;
 
 			if (MultiPlayMenuManager.Instance)
-				music_Volume = (float) MultiPlayMenuManager.Instance.mProgress.data.iVolume * 0.01f;
+				music_Volume = MultiPlayMenuManager.Instance.mProgress.data.iVolume * 0.01f;
 			
 			if (div > 0.5f)
 				_sounder.volume = (1 - div) * music_Volume;

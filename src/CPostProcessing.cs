@@ -31,7 +31,7 @@ public class CPostProcessing : MonoBehaviour
 		Etc.CalculateSize();
 		// The ratio is to a 1280-wide screen and never drops below 1. For example, 1920 wide gives
 		// 1.5, and 960 wide keeps 1.
-		float wscale = Etc.fScreenWidth / (float)1280;
+		float wscale = Etc.fScreenWidth / 1280.0f;
 		fShiftRatio = wscale > 1.0f ? wscale : 1.0f;
 
 
