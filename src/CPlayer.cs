@@ -45,7 +45,7 @@ public class CPlayer : MonoBehaviour
 
     private bool bMove = false;
     private bool bMoveRight = false;
-    private bool bCatcheObjectDirRight = false;
+    private bool bCatchObjectDirRight = false;
 
     private bool bDie = false;
     private bool isSlopJump = false;
@@ -470,11 +470,11 @@ public class CPlayer : MonoBehaviour
 
 	private void checkGroundType()
 	{
-		Vector3 _dir = transform.position;
-		_dir.x = transform.position.x - 0.03f;
-		RaycastHit2D hit0 = Physics2D.Raycast(_dir, Vector2.down, 1f, isPlatformMask());
-		_dir.x = transform.position.x + 0.03f;
-		RaycastHit2D hit1 = Physics2D.Raycast(_dir, Vector2.down, 1f, isPlatformMask());
+		Vector3 _origin = transform.position;
+		_origin.x = transform.position.x - 0.03f;
+		RaycastHit2D hit0 = Physics2D.Raycast(_origin, Vector2.down, 1f, getPlatformMask());
+		_origin.x = transform.position.x + 0.03f;
+		RaycastHit2D hit1 = Physics2D.Raycast(_origin, Vector2.down, 1f, getPlatformMask());
 
 		// Raycasts from two points 0.03 either side of the centre. The type changes only when both
 		// rays hit and either one is within 0.15. Between two differently tagged surfaces, the
@@ -559,7 +559,7 @@ public class CPlayer : MonoBehaviour
 
 		// The ray looks toward the held object. If anything else is hit first, or nothing is
 		// within 1 unit, the catch is dropped.
-		RaycastHit2D hit = Physics2D.Raycast(transform.position, bCatcheObjectDirRight ? Vector2.right : Vector2.left, 1f, 131073);
+		RaycastHit2D hit = Physics2D.Raycast(transform.position, bCatchObjectDirRight ? Vector2.right : Vector2.left, 1f, 131073);
 		if(hit)
 		{
 			if(hit.transform.gameObject != catchItem)
@@ -587,7 +587,7 @@ public class CPlayer : MonoBehaviour
 					}
 					else if(hit.distance > 0.08f)
 					{
-						if(bMoveRight == bCatcheObjectDirRight)
+						if(bMoveRight == bCatchObjectDirRight)
 						{
 							catchItem.GetComponent<CObject>().setDefaultParent();	// free catch.
 						}
@@ -603,7 +603,7 @@ public class CPlayer : MonoBehaviour
 					else if(hit.distance < 0.069f)
 					{
 						catchItem.GetComponent<CObject>().setDefaultParent();
-						if(bMove && (bMoveRight == bCatcheObjectDirRight))
+						if(bMove && (bMoveRight == bCatchObjectDirRight))
 						{
 							// push
 							Rigidbody2D rig = catchItem.GetComponent<Rigidbody2D>();
@@ -624,7 +624,7 @@ public class CPlayer : MonoBehaviour
 				}
 				else if(hit.distance > 0.075f)
 				{
-					if(bMoveRight == bCatcheObjectDirRight)
+					if(bMoveRight == bCatchObjectDirRight)
 					{
 						catchItem.GetComponent<CObject>().setDefaultParent();	// free catch.
 					}
@@ -640,7 +640,7 @@ public class CPlayer : MonoBehaviour
 				else
 				{
 					catchItem.GetComponent<CObject>().setDefaultParent();
-					if(bMove && (bMoveRight == bCatcheObjectDirRight))
+					if(bMove && (bMoveRight == bCatchObjectDirRight))
 					{
 						// push
 						Rigidbody2D rig = catchItem.GetComponent<Rigidbody2D>();
@@ -654,7 +654,7 @@ public class CPlayer : MonoBehaviour
 			if(!_controller.isGrounded)
 			{
 				// hit ground
-				RaycastHit2D _hitGround = Physics2D.Raycast(transform.position, Vector2.down, 1f, isPlatformMask());
+				RaycastHit2D _hitGround = Physics2D.Raycast(transform.position, Vector2.down, 1f, getPlatformMask());
 				// While airborne with the holder's ground more than 0.3 below, the catch is
 				// released. A missed ray reports distance 0, so it does not trigger the release.
 				if(_hitGround.distance > 0.3f)
@@ -681,7 +681,7 @@ public class CPlayer : MonoBehaviour
 		if(bMove)
 		{
 			int s = _animator.GetInteger("State");
-			if(bMoveRight == bCatcheObjectDirRight)
+			if(bMoveRight == bCatchObjectDirRight)
 			{
 				if(s == PlayerBehaviorState.PullBox || s == PlayerBehaviorState.PullBoxIdle || s == PlayerBehaviorState.PushBoxIdle) 
 				{
@@ -1214,7 +1214,7 @@ public class CPlayer : MonoBehaviour
 				
 				int _useType = _script.getTriggerType();
 				
-				if(_useType == 0) 
+				if(_useType == CTriggerObject.TYPE_BUTTON) 
 				{
 					_animator.SetInteger("State", PlayerBehaviorState.PushButton);
 				} 
@@ -1260,7 +1260,7 @@ public class CPlayer : MonoBehaviour
 		setMoveCancel();
 
 		bCatchPositionMove = true;
-		bCatcheObjectDirRight = bMoveRight;
+		bCatchObjectDirRight = bMoveRight;
 	}
 
     public void ButtonUncatchObject()
@@ -1273,9 +1273,9 @@ public class CPlayer : MonoBehaviour
 	/// blocks input for two seconds. Zeroing _velocity makes the stun take effect at once, without
 	/// sliding.
 	/// </summary>
-	public void setPlayerStun(float Time)
+	public void setPlayerStun(float fStunTime)
 	{
-		fPlayerMoveStunDelay = -Time;
+		fPlayerMoveStunDelay = -fStunTime;
 
 		_velocity = Vector2.zero;
 
@@ -1299,7 +1299,7 @@ public class CPlayer : MonoBehaviour
 		}
 
 		// Restores the facing to the grab direction, since pulling reversed bMoveRight.
-		bMoveRight = bCatcheObjectDirRight;
+		bMoveRight = bCatchObjectDirRight;
 	}
 	#endregion
 
@@ -1557,8 +1557,6 @@ public class CPlayer : MonoBehaviour
 	
 	private void onTriggerEnterEvent( Collider2D col )
 	{
-		string _tag = col.gameObject.tag;
-
 		// Dynamic killers, or ones without a rigidbody, kill on touch. Static or kinematic ones do
 		// not.
 		if(col.tag == "KILLER" || col.gameObject.layer == 12)
@@ -1633,7 +1631,7 @@ public class CPlayer : MonoBehaviour
 		return (tag == "TRANSPORT" || tag == "ELEVATOR" || tag == "CAR");
 	}
 	
-	private int isPlatformMask()
+	private int getPlatformMask()
 	{
 		return 269223953;
 	}
