@@ -6,29 +6,29 @@ using UnityEngine;
 /// </summary>
 public class CObject : MonoBehaviour {
 
-    //the transform will become current position
+    // local transform as of Start
     Vector3 position;
     Quaternion rotation;
     Vector3 scale;
 
-    // to change the kind of Body , Body have to use asking.
+    // the body and its type as of Start
     Rigidbody2D body;
     RigidbodyType2D bodyType;
 
-    //parent is a mount status in screen
+    // the parent as of Start
     Transform parent;
 
-    //these settings are a power of changing tag again.
+    // the tag as of Start
     string defaultTag;
 
-    //this feature will give immediately the gift of a gravity setting
+    // the body's gravity scale as of Start
     float defaultGravityScale;
 
 
-    //this method will make normal as an object within class.
+    // records what init() puts back.
     void Start()
     {
-        //get the all settings to set SettingObject
+        // local position, rotation and scale
         position = transform.localPosition;
         rotation = transform.localRotation;
         scale = transform.localScale;
@@ -39,7 +39,6 @@ public class CObject : MonoBehaviour {
         // way.
         if (body)
         {
-            //However, It is not need that if there isnt body that make nonsense.
             bodyType = body.bodyType;
             defaultGravityScale = body.gravityScale;
         }
@@ -48,8 +47,8 @@ public class CObject : MonoBehaviour {
         parent = transform.parent;
     }
 
-    //This method will be make Objects do init again
-    public void init() //< init() have to operate with using this method
+    // puts the object back as it was in Start
+    public void init()
     {
         
         if (body)
@@ -113,8 +112,7 @@ public class CObject : MonoBehaviour {
         body.bodyType = RigidbodyType2D.Dynamic;
     }
     
-    //if items is parent in screen, It will be a different situation when the scene changed or when the object die.
-    //According to this this method will be solve that all of it.
+    // puts back the parent from Start, after a transport or the player held the object.
     public void setDefaultParent()
     {
         transform.parent = parent;
