@@ -1,11 +1,11 @@
 using Water2D_ClipperLib;
 using Xunit;
 
-/// <summary>The clipper fragment (job C1): the result tree and the intersection order.</summary>
+/// <summary>The clipper fragment: the result tree and the intersection order.</summary>
 public class ClipperTests
 {
 	[Fact]
-	public void C1_APolyTreeCountsLeavesOutAHiddenOuterPolygonAndIntersectionsSortByDescendingY()
+	public void APolyTreeCountsLeavesOutAHiddenOuterPolygonAndIntersectionsSortByDescendingY()
 	{
 		var tree = new PolyTree();
 		Assert.Null(tree.GetFirst());

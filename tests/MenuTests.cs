@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The title menu (CUI) through the example's "Main" scene: jobs M1 to M6.</summary>
+/// <summary>The title menu (CUI) through the example's "Main" scene.</summary>
 public class MenuTests : GameTest
 {
 	static float Alpha(string name)
@@ -31,7 +31,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void M1_TitleFadesInAndTapOpensStageSelect()
+	public void TitleFadesInAndTapOpensStageSelect()
 	{
 		Start();
 		Assert.True(Find("character").GetComponent<SpriteRenderer>().color.a < 0.1f);
@@ -49,7 +49,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void M2_StageSelectFollowsTheSavedClearCountAndTheCentredStage()
+	public void StageSelectFollowsTheSavedClearCountAndTheCentredStage()
 	{
 		OpenStageSelect(7);
 		Assert.False(Locked("Stage_1-1"));
@@ -71,7 +71,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void M3_AnOpenStageShowsTheAdFadesAndLoads()
+	public void AnOpenStageShowsTheAdFadesAndLoads()
 	{
 		OpenStageSelect(0, story1: 0);
 		Run("click Stage_1-2");
@@ -126,7 +126,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void M4_SettingsSetShowAndSaveTheVolumeAndSignIn()
+	public void SettingsSetShowAndSaveTheVolumeAndSignIn()
 	{
 		Saved(d => d.iVolume = 40);
 		Start();
@@ -169,7 +169,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void M5_EscapeOpensTheExitPromptAndGoesBack()
+	public void EscapeOpensTheExitPromptAndGoesBack()
 	{
 		Start();
 		Run("frames 80", "key Escape", "frames 80");
@@ -187,7 +187,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void M6_WithEveryStageClearedTheMenuStartsTheStoryOver()
+	public void WithEveryStageClearedTheMenuStartsTheStoryOver()
 	{
 		Saved(d => { d.iClearStageCount = 24; d.iStoryChapter1Number = d.iStoryChapter2Number = d.iStoryChapter3Number = d.iStoryChapter4Number = 1; d.iDeathCount = 5; });
 		Start();

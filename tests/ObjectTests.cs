@@ -2,7 +2,7 @@ using DynamicLight2D;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The stage objects, built as a scene holds them and run by the player loop: jobs E1 to E5.</summary>
+/// <summary>The stage objects, built as a scene holds them and run by the player loop.</summary>
 public class ObjectTests : GameTest
 {
 	public ObjectTests()
@@ -27,7 +27,7 @@ public class ObjectTests : GameTest
 	}
 
 	[Fact]
-	public void E1_AMoverGoesToItsDestinationAndBackAndInitPutsItBack()
+	public void AMoverGoesToItsDestinationAndBackAndInitPutsItBack()
 	{
 		CMoveObject m = Make<CMoveObject>("mover");
 		m.bMove = true;
@@ -100,7 +100,7 @@ public class ObjectTests : GameTest
 	}
 
 	[Fact]
-	public void E2_AForceAreaBlowsBodiesAndItsGravityModeChangesTheirsAndThePlayers()
+	public void AForceAreaBlowsBodiesAndItsGravityModeChangesTheirsAndThePlayers()
 	{
 		StartStage();
 		CForceArea wind = Make<CForceArea>("wind", 2.6f, 0.15f);
@@ -133,7 +133,7 @@ public class ObjectTests : GameTest
 	}
 
 	[Fact]
-	public void E3_WaterStillsOnInitAndMovesOnItsTriggerOrTheThirdCount()
+	public void WaterStillsOnInitAndMovesOnItsTriggerOrTheThirdCount()
 	{
 		Water2DTool.Water2D_Simulation surface = Make<Water2DTool.Water2D_Simulation>("water");
 		surface.damping = 0.05f;
@@ -158,7 +158,7 @@ public class ObjectTests : GameTest
 	}
 
 	[Fact]
-	public void E4_AShipIsPushedUpToItsSpeedCapWithItsEngineSound()
+	public void AShipIsPushedUpToItsSpeedCapWithItsEngineSound()
 	{
 		CShip ship = Make<CShip>("ship");
 		ship.gameObject.AddComponent<Rigidbody2D>();
@@ -181,7 +181,7 @@ public class ObjectTests : GameTest
 	}
 
 	[Fact]
-	public void E4_ASwingDoorSwingsOnItsTriggerAndInitRestoresIt()
+	public void ASwingDoorSwingsOnItsTriggerAndInitRestoresIt()
 	{
 		CSwingDoor door = Make<CSwingDoor>("door");
 		Rigidbody2D body = door.GetComponent<Rigidbody2D>();
@@ -199,7 +199,7 @@ public class ObjectTests : GameTest
 	}
 
 	[Fact]
-	public void E4_ALightTurnsOffAndOnAndInitTakesItsDefault()
+	public void ALightTurnsOffAndOnAndInitTakesItsDefault()
 	{
 		CLight lamp = Make<CLight>("lamp");
 		MeshRenderer mesh = lamp.gameObject.AddComponent<MeshRenderer>();
@@ -216,7 +216,7 @@ public class ObjectTests : GameTest
 	}
 
 	[Fact]
-	public void E4_AWeightCheckerSumsTheMassOnItEachFrameAndLiftsUnderItsLimit()
+	public void AWeightCheckerSumsTheMassOnItEachFrameAndLiftsUnderItsLimit()
 	{
 		CChildWeightChecker checker = Make<CChildWeightChecker>("scale");
 		checker.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
@@ -237,7 +237,7 @@ public class ObjectTests : GameTest
 	}
 
 	[Fact]
-	public void E4_AFollowerKeepsToItsTargetOnZZero()
+	public void AFollowerKeepsToItsTargetOnZZero()
 	{
 		Transform target = new GameObject("target").transform;
 		CFollowTarget follower = Make<CFollowTarget>("follower");
@@ -248,7 +248,7 @@ public class ObjectTests : GameTest
 	}
 
 	[Fact]
-	public void E4_TheCameraFollowsThePlayerPansAndReturnsAndKeepsItsCullingBox()
+	public void TheCameraFollowsThePlayerPansAndReturnsAndKeepsItsCullingBox()
 	{
 		StartStage();
 		Camera cam = Find("Camera").GetComponent<Camera>();
@@ -273,7 +273,7 @@ public class ObjectTests : GameTest
 	}
 
 	[Fact]
-	public void E5_PostProcessingMovesTheGrainFlickersTheScratchAndHidesTheBgInFog()
+	public void PostProcessingMovesTheGrainFlickersTheScratchAndHidesTheBgInFog()
 	{
 		Screen.SetResolution(1920, 720, false);
 		CPostProcessing post = Make<CPostProcessing>("Camera");

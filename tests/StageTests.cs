@@ -4,8 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Stage play (CGame, CPlayer, CController) through the example's stage scene: jobs G1 to
-/// G11.</summary>
+/// <summary>Stage play (CGame, CPlayer, CController) through the example's stage scene.</summary>
 public class StageTests : GameTest
 {
 	static GameObject Player { get { return Find("Player"); } }
@@ -35,7 +34,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G1_StartPlacesTheHudByScreenWidthFadesInAndPlaysTheMusic()
+	public void StartPlacesTheHudByScreenWidthFadesInAndPlaysTheMusic()
 	{
 		Screen.SetResolution(1600, 720, false);
 		StartStage(save: d => d.iVolume = 60);
@@ -53,7 +52,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G2_TheTouchPadAndTheOnScreenButtonsMoveThePlayer()
+	public void TheTouchPadAndTheOnScreenButtonsMoveThePlayer()
 	{
 		StartStage();
 		Run("touch 1 400 300", "frames 40");
@@ -90,7 +89,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G3_TheArrowsSpaceAndEKeysPlay()
+	public void TheArrowsSpaceAndEKeysPlay()
 	{
 		StartStage();
 		Run("hold RightArrow", "frames 30");
@@ -103,7 +102,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G4_WalkRunJumpAndLandWithFootstepsByGround()
+	public void WalkRunJumpAndLandWithFootstepsByGround()
 	{
 		StartStage();
 		Run("touch 1 400 300", "frames 2");
@@ -124,7 +123,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G5_GrabPushAndPullABoxOrACart()
+	public void GrabPushAndPullABoxOrACart()
 	{
 		StartStage();
 		GameObject box = Find("box");
@@ -171,7 +170,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G6_ALeverMovesThePlatformAfterItsDelayAndPansTheCamera()
+	public void ALeverMovesThePlatformAfterItsDelayAndPansTheCamera()
 	{
 		StartStage();
 		Place(1.1f);
@@ -286,7 +285,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G7_AKillerCostsALifeAndTheReachedCheckpointComesBackReset()
+	public void AKillerCostsALifeAndTheReachedCheckpointComesBackReset()
 	{
 		StartStage();
 		Place(3.4f);
@@ -306,7 +305,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G11_AKeyIsPickedUpAndComesBackWithItsCheckpoint()
+	public void AKeyIsPickedUpAndComesBackWithItsCheckpoint()
 	{
 		StartStage();
 		Place(3.4f);
@@ -354,7 +353,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G8_OutOfLivesTheRetryOverlayRestartsOrContinuesAfterTheAd()
+	public void OutOfLivesTheRetryOverlayRestartsOrContinuesAfterTheAd()
 	{
 		StartStage();
 		Place(3.4f);
@@ -385,7 +384,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G9_PauseStopsTimeAndSoundAndPlayResumes()
+	public void PauseStopsTimeAndSoundAndPlayResumes()
 	{
 		StartStage(save: d => d.iVolume = 60);
 		Run("frames 150", "click PauseButton", "hold RightArrow", "frames 20");
@@ -422,7 +421,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void G10_AtTheFinishThePlayerWalksInTheDoorAndTheNextStageLoads()
+	public void AtTheFinishThePlayerWalksInTheDoorAndTheNextStageLoads()
 	{
 		StartStage();
 		Place(5.6f);
