@@ -24,8 +24,7 @@ public class CController : MonoBehaviour {
         // lookups below fail.
         CPlayer Player = GameObject.Find("Player").GetComponent<CPlayer>();
 
-        UIEventTrigger Trigger = null;
-        Trigger = ActionButton.GetComponent<UIEventTrigger>();
+        UIEventTrigger Trigger = ActionButton.GetComponent<UIEventTrigger>();
         // Pressing Action calls setAction; dragging out, ending a drag or releasing all call
         // ButtonUncatchObject, so the hold always ends.
         Trigger.onPress.Add(new EventDelegate(Player.setAction));

@@ -108,7 +108,7 @@ public class CGame : MonoBehaviour {
 		float fScreenHalfHeight = Etc.fScreenHeight * 0.5f;
 		HPUI.transform.localPosition	= new Vector3(-fScreenHalfWidth+40.0f, fScreenHalfHeight-50.0f, HPUI.transform.localPosition.z);
 		strHp		= new string[6]{"x0", "x1", "x2", "x3", "x4", "x5"};
-		HpCount.text	= strHp[3];
+		HpCount.text	= strHp[MAX_LIFE];
 		HPUI.SetActive(false);
 
 		// Overlay filters are widened only on screens wider than 1280; narrower ones keep scale 1.

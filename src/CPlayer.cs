@@ -92,7 +92,7 @@ public class CPlayer : MonoBehaviour
         public const int METAL = 2;
         public const int WOOD = 3;
     }
-    private int iGroundType = 0;
+    private int iGroundType = GroundType.LAND;
     [HideInInspector]
     public int iDeathCount;
 
